@@ -1,0 +1,6 @@
+public interface IPoolableComponent {
+    /// <summary>
+    /// Called when a pooled object is taken back into use.
+    /// </summary>
+    public void Recommission();
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// MISSING at zero is the default value of an unset field.
+/// </summary>
+public enum UISound {
+    MISSING = 0,
+    OPEN_STATION = 1,
+    CLOSE_STATION = 2,
+    BUTTON_HOVER = 3,
+    PANEL_OPEN = 4,
+    MISSILE_LOCK = 5,
+    DISCOVERY = 6,
+    OPEN_SURVEY = 7,
+    CLOSE_SURVEY = 8,
+    ANOMALY_DETECTED = 9,
+}
