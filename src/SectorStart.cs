@@ -67,10 +67,14 @@ public class SectorStart : MonoBehaviour {
         Manager<GameManager>.Instance.LoadFromData(data);
         stopWatch.Stop();
         Debug.Log("Game load time: " + stopWatch.ElapsedMilliseconds + " ms");
+        StartCoroutine(DelayedStart());
     }
 
     void Update() {
-       
+        if (!loadPending && Player.PlayerShip != null && !Player.PlayerShip.IsAlive) {
+            loadPending = true;
+            StartCoroutine(DelayedRestart());
+        }
     }
 
 

@@ -18,13 +18,13 @@ public class ShipIcon : MapIcon {
             var iconScale = scale / 3000f;
             visual.transform.localScale = new Vector3(iconScale, iconScale, iconScale);
 
-            // The tint is chosen by whether the owner is an enemy of the player.
+            // Enemies of the player take the enemy colour, all others the friendly one.
             if (ship.Owner.IsEnemy(TeamId.PLAYER)) {
                 // Make the Visual RED
                 visual.GetComponent<Renderer>().material.SetColor("_TintColor", TeamManager.Instance.enemyColor);
             }
             else {
-                visual.GetComponent<Renderer>().material.SetColor("_TintColor", TeamManager.Instance.enemyColor);
+                visual.GetComponent<Renderer>().material.SetColor("_TintColor", TeamManager.Instance.friendlyColor);
             }
         }
     }

@@ -164,12 +164,22 @@ namespace UnityEngine
         public static string Screen(string filter = null)
         {
             var sb = new StringBuilder();
+            views.Clear();
+            if (Camera.main != null) views.Add((Camera.main, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), new Vector2(ScreenWidth, ScreenHeight), ""));
+            foreach (RawImage image in Scene.FindAll(typeof(RawImage)))
+            {
+                Camera cam = Array.Find(Camera.allCameras, c => c.targetTexture != null && c.targetTexture == image.texture);
+                if (cam != null) views.Add((cam, RectTransformUtility.ScreenCenter((RectTransform)image.transform), ((RectTransform)image.transform).sizeDelta, " via " + cam.name));
+            }
             foreach (GameObject go in Scene.objects.ToArray())
             {
                 if (go.transform.parentT == null) Print(go, null, filter, sb);
             }
             return sb.ToString();
         }
+
+        // The main camera's view of the screen, and each camera shown in a raw image.
+        private static readonly List<(Camera, Vector2, Vector2, string)> views = new List<(Camera, Vector2, Vector2, string)>();
 
         private static void Print(GameObject go, string parentPath, string filter, StringBuilder sb)
         {
@@ -228,10 +238,15 @@ namespace UnityEngine
                 case ParticleSystem p:
                     line = "particles emission=" + (p.emission.enabled ? "on" : "off");
                     break;
-                case Collider col when Camera.main != null && col.enabled:
-                    Vector3 s = Camera.main.WorldToScreenPoint(col.bounds.center);
-                    if (s.z > 0 && s.x >= 0 && s.y >= 0 && s.x <= ScreenWidth && s.y <= ScreenHeight)
-                        line = "collider at screen (" + (int)s.x + ", " + (int)s.y + ")";
+                case Collider col when col.enabled:
+                    var seen = new List<string>();
+                    foreach ((Camera cam, Vector2 center, Vector2 size, string label) in views)
+                    {
+                        Vector3 v = cam.WorldToViewportPoint(col.bounds.center);
+                        if (v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1)
+                            seen.Add("(" + (int)(center.x + (v.x - 0.5f) * size.x) + ", " + (int)(center.y + (v.y - 0.5f) * size.y) + ")" + label);
+                    }
+                    if (seen.Count > 0) line = "collider at screen " + string.Join(" ", seen);
                     break;
             }
             if (line != null) sb.Append(path).Append(": ").Append(line).Append('\n');
@@ -495,6 +510,18 @@ namespace UnityEngine
                     if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     bool serialised = t.Assembly == engine || f.IsPublic || f.IsDefined(typeof(SerializeField)) || !(from is Component);
                     if (serialised) f.SetValue(to, CloneValue(f.GetValue(from), map));
+                }
+            }
+        }
+
+        // The engine never leaves a serialised string of a script null.
+        internal static void EmptyStrings(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.FieldType == typeof(string) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && f.GetValue(c) == null) f.SetValue(c, "");
                 }
             }
         }

@@ -280,17 +280,20 @@ namespace UnityEngine
         public string trigger;
         public float length;
         public string endEvent;
+        public float alpha = -1;
     }
 
     public class Animator : Behaviour
     {
         public List<AnimatorClip> clips = new List<AnimatorClip>();
         [NonSerialized] internal AnimatorClip pending;
-        [NonSerialized] internal float pendingUntil;
+        [NonSerialized] internal float pendingStart;
+        [NonSerialized] internal float fromAlpha;
 
-        // Scene set-up: a trigger plays a clip of this length, which sends endEvent when it ends.
-        public void AddClip(string trigger, float length, string endEvent = null) =>
-            clips.Add(new AnimatorClip { trigger = trigger, length = length, endEvent = endEvent });
+        // Scene set-up: a trigger plays a clip of this length, which fades the object's canvas group
+        // to alpha where one is given (0 to 1), and sends endEvent when it ends.
+        public void AddClip(string trigger, float length, string endEvent = null, float alpha = -1) =>
+            clips.Add(new AnimatorClip { trigger = trigger, length = length, endEvent = endEvent, alpha = alpha });
 
         public void SetTrigger(string name)
         {
@@ -298,13 +301,19 @@ namespace UnityEngine
             AnimatorClip clip = clips.Find(c => c.trigger == name);
             if (clip == null) return;
             pending = clip;
-            pendingUntil = Time.unscaledTime + clip.length;
+            pendingStart = Time.unscaledTime;
+            CanvasGroup group = GetComponent<CanvasGroup>();
+            if (group != null) fromAlpha = group.alpha;
         }
 
         internal void Tick()
         {
-            if (pending == null || Time.unscaledTime < pendingUntil) return;
+            if (pending == null) return;
             AnimatorClip clip = pending;
+            float t = clip.length > 0 ? (Time.unscaledTime - pendingStart) / clip.length : 1;
+            CanvasGroup group = GetComponent<CanvasGroup>();
+            if (group != null && clip.alpha >= 0) group.alpha = Mathf.Lerp(fromAlpha, clip.alpha, t);
+            if (t < 1) return;
             pending = null;
             if (clip.endEvent != null) gameObject.SendMessage(clip.endEvent);
         }

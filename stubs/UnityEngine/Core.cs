@@ -104,6 +104,7 @@ namespace UnityEngine
                 if (GetComponent(r.requiredType) == null) AddComponent(r.requiredType);
             }
             var c = (Component)Activator.CreateInstance(type);
+            Scene.EmptyStrings(c);
             c.go = this;
             components.Add(c);
             if (activeInHierarchy && !Scene.Loading) Scene.Awake(c);

@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public class NebulaData : PersistentData {
+    public float maxRange;
+}

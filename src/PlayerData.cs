@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class PlayerData {
+    public PersistentData playerShipData;
+    public SuperCoordinates playerCoordinates;
+}
