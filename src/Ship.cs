@@ -11,7 +11,7 @@ public class Ship : PersistentObject {
     /// </summary>
     public float hullIntegrity = 1;
 
-    private List<ShipModule> modules = new List<ShipModule>();
+    private List<ShipModule> modules;
     private float radius;
 
     public EngineSystem Engines => GetComponent<EngineSystem>();
@@ -24,7 +24,12 @@ public class Ship : PersistentObject {
     public Rigidbody Rigid => GetComponent<Rigidbody>();
 
     public IList<ShipModule> Modules {
-        get { return modules; }
+        get {
+            if (modules == null) {
+                RefreshBuild();
+            }
+            return modules;
+        }
     }
 
     /// <summary>
@@ -72,14 +77,19 @@ public class Ship : PersistentObject {
     }
 
     public ShipModule GetModuleAt(HexCoordinates coordinates) {
-        return modules.Find(m => m.Coordinates == coordinates);
+        foreach (ShipModule module in Modules) {
+            if (module.Coordinates == coordinates) {
+                return module;
+            }
+        }
+        return null;
     }
 
     /// <summary>
     /// Takes the module off the ship; the caller hands it back to its pool.
     /// </summary>
     public void RemoveModule(ShipModule module) {
-        modules.Remove(module);
+        Modules.Remove(module);
         module.transform.SetParent(null);
     }
 
@@ -87,7 +97,7 @@ public class Ship : PersistentObject {
     /// After modules were built or removed: the module list and the ship's size follow.
     /// </summary>
     public void RefreshBuild() {
-        modules = new List<ShipModule>(GetComponentsInChildren<ShipModule>());
+        modules = new List<ShipModule>(GetComponentsInChildren<ShipModule>(true));
         radius = 0;
         foreach (ShipModule module in modules) {
             radius = Mathf.Max(radius, module.transform.localPosition.magnitude + 0.5f);
@@ -97,7 +107,7 @@ public class Ship : PersistentObject {
     public void RefreshTotalHealth() {
         float health = 0;
         float maxHealth = 0;
-        foreach (ShipModule module in modules) {
+        foreach (ShipModule module in Modules) {
             health += module.Health.health;
             maxHealth += module.Health.maxHealth;
         }
@@ -115,7 +125,7 @@ public class Ship : PersistentObject {
 
     public override PersistentData GetSaveData() {
         var data = (ShipData) base.GetSaveData();
-        foreach (ShipModule module in GetComponentsInChildren<ShipModule>()) {
+        foreach (ShipModule module in GetComponentsInChildren<ShipModule>(true)) {
             data.modules.Add(new ModuleData() {
                 // Module prefabs are named as their modules
                 prefabName = module.moduleName,

@@ -40,7 +40,7 @@ public static class GameScene
             Module("Core", Color.white, (Stat.DETECTION_RANGE, 800, false), (Stat.ENERGY_RESERVES, 100, false), (Stat.ENERGY_PRODUCTION_100, 500, false)),
             Module("Engine", Color.cyan, (Stat.THRUST_MAX, 80, true), (Stat.INERTIA_DAMPING, 40, false)),
             Module("Reactor", Color.yellow, (Stat.ENERGY_RESERVES, 150, false), (Stat.ENERGY_PRODUCTION_100, 1000, true)),
-            Module("Missile Rack", Color.red, (Stat.MISSILES_RANGE, 400, false), (Stat.MISSILES_DAMAGE, 30, true), (Stat.MISSILES_MAX, 6, false)),
+            Module("Missile Rack", Color.red, (Stat.MISSILES_RANGE, 120, false), (Stat.MISSILES_DAMAGE, 30, true), (Stat.MISSILES_MAX, 6, false)),
             Module("Hull", Color.gray, (Stat.ARMOR, 20, true)),
         };
 
@@ -116,7 +116,7 @@ public static class GameScene
             OrbitType.MAIN_INNER, OrbitType.NEBULA, OrbitType.MAIN_OUTER);
         GameObject staticSector = Make("Static Sector", null, typeof(GameSector), typeof(StaticSectorGenerator));
         Authored(star, staticSector, new Vector3(-700, 0, 400), 0);
-        Authored(raider, staticSector, new Vector3(130, 0, 40), 200);
+        Authored(raider, staticSector, new Vector3(190, 0, 30), 200);
         Authored(trader, staticSector, new Vector3(-120, 0, -60), 90);
         var tamsin = (Planet)Authored(terrestrial, staticSector, new Vector3(0, 0, 90), 0);
         tamsin.name = "Tamsin";

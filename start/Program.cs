@@ -11,17 +11,25 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        Dictionary<string, string> settings = Settings(args);
-        Host.Seed(settings.TryGetValue("seed", out string seed) ? int.Parse(seed) : Environment.TickCount);
-        if (settings.ContainsKey("hexgrid")) SmallScenes.HexGrid();
-        else if (settings.ContainsKey("tasks")) SmallScenes.Tasks();
-        else GameScene.Load(settings);
-
+        Start(args);
         string line;
         while ((line = Console.ReadLine()) != null)
         {
             if (line.Trim().Length > 0) Run(line.Trim());
         }
+    }
+
+    /// <summary>
+    /// Loads the scene and plays its first half second, as passes before a person types anything.
+    /// </summary>
+    public static void Start(params string[] args)
+    {
+        Dictionary<string, string> settings = Settings(args);
+        Host.Seed(settings.TryGetValue("seed", out string seed) ? int.Parse(seed) : Environment.TickCount);
+        if (settings.ContainsKey("hexgrid")) SmallScenes.HexGrid();
+        else if (settings.ContainsKey("tasks")) SmallScenes.Tasks();
+        else GameScene.Load(settings);
+        for (int i = 0; i < 30; i++) Host.Step();
     }
 
     public static Dictionary<string, string> Settings(params string[] args)

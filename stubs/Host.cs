@@ -217,6 +217,9 @@ namespace UnityEngine
                 case Image i when i.enabled:
                     line = "image fill=" + i.fillAmount.ToString("F2") + " alpha=" + (i.color.a * GroupAlpha(c.go)).ToString("F2");
                     break;
+                case Selectable b when !b.interactable:
+                    line = "button locked";
+                    break;
                 case CanvasGroup g:
                     line = "group alpha=" + g.alpha.ToString("F2");
                     break;
@@ -230,7 +233,7 @@ namespace UnityEngine
                     line = "audio " + string.Join(", ", a.playing.Select(p => p.Key.name));
                     break;
                 case Rigidbody b:
-                    line = "body pos=" + b.position + " heading=" + b.rotation.eulerAngles.y.ToString("F1") + " speed=" + b.velocity.magnitude.ToString("F2");
+                    line = "body pos=" + b.position + " heading=" + b.rotation.eulerAngles.y.ToString("F1") + " speed=" + b.velocity.magnitude.ToString("F2") + " scale=" + b.transform.localScale.x.ToString("F2");
                     break;
                 case Camera cam when cam.enabled:
                     line = "camera pos=" + cam.transform.position;

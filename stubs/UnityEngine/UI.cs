@@ -51,14 +51,14 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         public List<PersistentCall> calls = new List<PersistentCall>();
-        [NonSerialized] private readonly List<UnityAction> runtime = new List<UnityAction>();
+        [NonSerialized] private List<UnityAction> runtime;
 
         // A listener on an engine object is kept as its target and method, as the inspector wires
         // it, so that a copied object's listener calls the copy.
         public void AddListener(UnityAction call)
         {
             if (call.Target is Object target) calls.Add(new PersistentCall { target = target, methodName = call.Method.Name });
-            else runtime.Add(call);
+            else (runtime ?? (runtime = new List<UnityAction>())).Add(call);
         }
 
         public void Invoke()
@@ -70,7 +70,7 @@ namespace UnityEngine.Events
                 try { method.Invoke(call.target, null); }
                 catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
             }
-            foreach (UnityAction call in runtime.ToArray()) call();
+            if (runtime != null) foreach (UnityAction call in runtime.ToArray()) call();
         }
     }
 }
