@@ -40,7 +40,7 @@ public static class GameScene
             Module("Core", Color.white, (Stat.DETECTION_RANGE, 800, false), (Stat.ENERGY_RESERVES, 100, false), (Stat.ENERGY_PRODUCTION_100, 500, false)),
             Module("Engine", Color.cyan, (Stat.THRUST_MAX, 80, true), (Stat.INERTIA_DAMPING, 40, false)),
             Module("Reactor", Color.yellow, (Stat.ENERGY_RESERVES, 150, false), (Stat.ENERGY_PRODUCTION_100, 1000, true)),
-            Module("Missile Rack", Color.red, (Stat.MISSILES_RANGE, 120, false), (Stat.MISSILES_DAMAGE, 30, true), (Stat.MISSILES_MAX, 6, false)),
+            Module("Missile Rack", Color.red, (Stat.MISSILES_RANGE, 160, false), (Stat.MISSILES_DAMAGE, 30, true), (Stat.MISSILES_MAX, 6, false)),
             Module("Hull", Color.gray, (Stat.ARMOR, 20, true)),
         };
 
@@ -161,7 +161,7 @@ public static class GameScene
         Make<GameTaskManager>("Task Manager", null);
         var anomalies = Make<AnomalyManager>("Anomaly Manager", null);
         anomalies.landerPrefab = Prefab("Survey Lander", typeof(SurveyLander)).GetComponent<SurveyLander>();
-        anomalies.landerPrefab.turnRate = 120;
+        anomalies.landerPrefab.turnRate = 360;
         Visual(anomalies.landerPrefab.transform, "Hull", Color.white, 3);
         Make<MapManager>("Map Manager", null).playerShipIcon = playerShipIcon;
         SoundManager sound = Sounds();

@@ -55,7 +55,7 @@ public static class Program
         switch (words[0].ToLowerInvariant())
         {
             case "wait":
-                for (int i = int.Parse(rest); i > 0; i--) Host.Step();
+                for (int i = int.Parse(rest); i > 0; i--) Step();
                 break;
             case "hold":
                 string[] hold = rest.Split(' ');
@@ -64,24 +64,23 @@ public static class Program
             case "mouse":
                 string[] xy = rest.Split(' ');
                 Host.MouseMove(float.Parse(xy[0]), float.Parse(xy[1]));
-                Host.Step();
+                Step();
                 break;
             case "click" when rest == null:
                 Host.MouseButton(0, true);
-                Host.Step();
-                Host.MouseButton(0, false);
-                Host.Step();
+                Step();
+                release = () => Host.MouseButton(0, false);
                 break;
             case "click":
                 if (!Host.Click(rest)) Console.WriteLine("No button " + rest);
-                Host.Step();
+                Step();
                 break;
             case "scroll":
                 int notches = int.Parse(rest);
                 for (int i = 0; i < Math.Abs(notches); i++)
                 {
                     Host.Scroll(Math.Sign(notches));
-                    Host.Step();
+                    Step();
                 }
                 break;
             case "screen":
@@ -97,13 +96,25 @@ public static class Program
     private static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
 
     /// <summary>
-    /// Held for the frames, and let go on the frame after.
+    /// A key or the mouse button let go at the frame after the last one held.
+    /// </summary>
+    private static Action release;
+
+    private static void Step()
+    {
+        release?.Invoke();
+        release = null;
+        Host.Step();
+    }
+
+    /// <summary>
+    /// Held for the frames, and let go on the next frame that any command plays, so that a screen
+    /// in between still sees it held.
     /// </summary>
     private static void Press(KeyCode key, int frames)
     {
         Host.KeyDown(key);
-        for (int i = 0; i < frames; i++) Host.Step();
-        Host.KeyUp(key);
-        Host.Step();
+        for (int i = 0; i < frames; i++) Step();
+        release = () => Host.KeyUp(key);
     }
 }

@@ -31,9 +31,9 @@ public static class SmallScenes
     {
         Host.BeginLoad();
         var maker = Make<LumpyTaskMaker>("Task Maker", null);
-        maker.tasks = 3;
-        maker.taskPeriod = 1;
-        Make<GameTaskManager>("Task Manager", null);
+        maker.tasks = 10;
+        maker.taskPeriod = 0.5f;
+        Make<GameTaskManager>("Task Manager", null).frameBudget = 2;
         Canvas canvas = Canvas("Dev");
         canvas.gameObject.AddComponent<DevUtil>().fpsDisplay = LegacyLabel("FPS", canvas.transform, -800, 500);
         Host.EndLoad();

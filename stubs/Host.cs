@@ -187,7 +187,11 @@ namespace UnityEngine
             string path = parentPath == null ? go.name : parentPath + "/" + go.name;
             if (filter == null || path.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0)
             {
+                int length = sb.Length;
                 foreach (Component c in go.components) Describe(c, path, sb);
+                // An object that shows nothing is listed by its scripts.
+                string[] scripts = go.components.Where(c => c is MonoBehaviour && !c.destroyed).Select(c => c.GetType().Name).ToArray();
+                if (sb.Length == length && scripts.Length > 0) sb.Append(path).Append(": ").Append(string.Join(", ", scripts)).Append('\n');
             }
             foreach (Transform child in go.transform.children.ToArray()) Print(child.go, path, filter, sb);
         }
@@ -215,7 +219,11 @@ namespace UnityEngine
                     line = "\"" + t.text.Replace("\n", "\\n") + "\" alpha=" + (t.color.a * GroupAlpha(c.go)).ToString("F2");
                     break;
                 case Image i when i.enabled:
-                    line = "image fill=" + i.fillAmount.ToString("F2") + " alpha=" + (i.color.a * GroupAlpha(c.go)).ToString("F2");
+                    var rect = (RectTransform)i.transform;
+                    Vector2 at = RectTransformUtility.ScreenCenter(rect);
+                    line = "image fill=" + i.fillAmount.ToString("F2") + " alpha=" + (i.color.a * GroupAlpha(c.go)).ToString("F2")
+                        + " size=" + (int)rect.sizeDelta.x + "x" + (int)rect.sizeDelta.y + " at (" + (int)at.x + ", " + (int)at.y + ")"
+                        + (i.color.r + i.color.g + i.color.b < 3 ? " color=" + ColorUtility.ToHtmlStringRGBA(i.color).Substring(0, 6) : "");
                     break;
                 case Selectable b when !b.interactable:
                     line = "button locked";
