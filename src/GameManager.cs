@@ -106,7 +106,7 @@ public class GameManager : Manager<GameManager> {
 
         data.playerData = new PlayerData();
         data.playerData.playerShipData = Player.PlayerShip.GetSaveData();
-        data.playerData.playerCoordinates = new SuperCoordinates(coordinates);
+        data.playerData.playerCoordinates = Player.PlayerShip.SuperCoordinates;
 
         gameData = data;
         quickSave = data;

@@ -25,6 +25,7 @@ public static class Program
     public static void Start(params string[] args)
     {
         Dictionary<string, string> settings = Settings(args);
+        release = null;
         Host.Seed(settings.TryGetValue("seed", out string seed) ? int.Parse(seed) : Environment.TickCount);
         if (settings.ContainsKey("hexgrid")) SmallScenes.HexGrid();
         else if (settings.ContainsKey("tasks")) SmallScenes.Tasks();

@@ -11,10 +11,13 @@ public static class Play
 {
     public static StringWriter Log { get; private set; }
 
-    public static void Game(params string[] settings)
+    /// <summary>
+    /// Starts a scene as the start program does, with these arguments.
+    /// </summary>
+    public static void Start(params string[] args)
     {
-        Begin(7);
-        GameScene.Load(Program.Settings(settings));
+        Begin(0);
+        Program.Start(args);
     }
 
     public static void Begin(int seed)
