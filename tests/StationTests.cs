@@ -1,0 +1,65 @@
+using UnityEngine;
+using Xunit;
+
+public class StationTests
+{
+    [Fact]
+    public void StationBuildsAndRemovesModulesAndPutsTheShipBack()
+    {
+        Play.Start("seed=7");
+        Ship ship = Player.PlayerShip;
+        Vector3 place = ship.Position;
+        float energy = ship.Reactor.MaxEnergy;
+        Play.Do("F10", "wait 60");
+        Assert.Equal(GameManager.GameContext.STATION, GameManager.Context);
+        Assert.True(Shipbuilder.IsGridActive);
+        Assert.Equal(1, ship.Scale);
+        Assert.Equal(RigidbodyConstraints.FreezeAll, ship.Rigid.constraints);
+        Assert.Contains("\"Command\"", Play.Screen("Area Title"));
+
+        Play.Do("click Shipyard", "wait 60", "click Reactor", "mouse 660 671", "click", "wait 5");
+        Assert.Contains("\"Shipyard\"", Play.Screen("Area Title"));
+        Assert.Equal("Reactor", ship.GetModuleAt(new HexCoordinates(0, 2)).moduleName);
+        Assert.Equal(energy + 150, ship.Reactor.MaxEnergy);
+
+        Play.Do("mouse 660 605", "click", "Delete", "wait 5");
+        Assert.Null(ship.GetModuleAt(new HexCoordinates(0, 1)));
+        Assert.Null(ship.GetModuleAt(new HexCoordinates(0, 2)));
+        Assert.Equal(energy, ship.Reactor.MaxEnergy);
+
+        Play.Do("click Leave Station", "wait 60");
+        Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
+        Assert.Equal(place, ship.Position);
+        Assert.Equal(4, ship.Scale);
+        Assert.NotEqual(RigidbodyConstraints.FreezeAll, ship.Rigid.constraints);
+    }
+
+    [Fact]
+    public void OccupiedCellsAreRefusedAndWithoutACoreEveryModuleIsAnOrphan()
+    {
+        Play.Start("seed=7");
+        Play.Do("F10", "wait 60");
+        Ship ship = Player.PlayerShip;
+        Assert.Null(Shipbuilder.BuildModule(ship, "Reactor", HexCoordinates.Origin));
+
+        ship.RemoveModule(ship.GetModuleAt(HexCoordinates.Origin));
+        Assert.Equal(3, Shipbuilder.FindOrphans(ship).Count);
+    }
+
+    [Fact]
+    public void SwitchingAreasClosesTheOpenOneAndOpensTheNextAfterADelay()
+    {
+        Play.Start("seed=7");
+        Play.Do("F10", "wait 60");
+        StationUI station = UIManager.Instance.stationScreen;
+        Assert.False(station.command.navButton.interactable);
+
+        station.OpenResearch();
+        Assert.True(station.command.navButton.interactable);
+        Play.Do("wait 12");
+        Assert.True(station.research.navButton.interactable);
+        Play.Do("wait 20");
+        Assert.False(station.research.navButton.interactable);
+        Assert.Contains("\"Research\"", Play.Screen("Area Title"));
+    }
+}
