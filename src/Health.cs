@@ -15,6 +15,10 @@ public class Health : MonoBehaviour, IPoolableComponent {
         get { return maxHealth > 0 ? health / maxHealth : 0; }
     }
 
+    private void Start() {
+        VisibilityManager.RegisterHealth(this);
+    }
+
     public void Kill() {
         health = 0;
         Ship ship = GetComponentInParent<Ship>();

@@ -42,12 +42,8 @@ public class MissileSystem : MonoBehaviour {
     private Ship NearestTarget() {
         Ship nearest = null;
         float nearestDistance = ship.Stats.GetStatValue(Stat.MISSILES_RANGE);
-        foreach (Ship other in GameWorld.Ships) {
-            if (other == ship || !other.IsAlive || !other.Owner.IsEnemy(ship.Owner.teamId)
-                || !VisibilityManager.CanPlayerSee(other.Visible)) {
-                continue;
-            }
-
+        foreach (Health health in VisibilityManager.GetTargets(IsEnemyShip)) {
+            Ship other = health.GetComponentInParent<Ship>();
             float distance = Vector3.Distance(ship.Position, other.Position);
             if (distance < nearestDistance) {
                 nearest = other;
@@ -55,5 +51,14 @@ public class MissileSystem : MonoBehaviour {
             }
         }
         return nearest;
+    }
+
+    /// <summary>
+    /// A module of a live, visible ship of a team hostile to this ship's.
+    /// </summary>
+    private bool IsEnemyShip(Health health) {
+        Ship other = health.GetComponentInParent<Ship>();
+        return other != null && other != ship && other.IsAlive && other.Owner.IsEnemy(ship.Owner.teamId)
+            && VisibilityManager.CanPlayerSee(other.Visible);
     }
 }
