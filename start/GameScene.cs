@@ -82,7 +82,7 @@ public static class GameScene
         terrestrial.surfaceTint = Gradient(new Color(0.3f, 0.6f, 0.2f), new Color(0.7f, 0.5f, 0.3f));
         var ice = PlanetPrefab<IcePlanet>("Ice Planet", planetIcon, planetMarker, new Color(0.8f, 0.9f, 1), PlanetEnvironment.ICE, PlanetEnvironment.MOON);
         ice.surfaceTint = Gradient(new Color(0.8f, 0.9f, 1), new Color(0.5f, 0.6f, 0.9f));
-        var gasGiant = PlanetPrefab<GasGiantPlanet>("Gas Giant", planetIcon, planetMarker, new Color(1, 0.6f, 0.3f), PlanetEnvironment.ORANGE_GAS, PlanetEnvironment.BLUE_GAS);
+        var gasGiant = PlanetPrefab<GasGiantPlanet>("Gas Giant Planet", planetIcon, planetMarker, new Color(1, 0.6f, 0.3f), PlanetEnvironment.ORANGE_GAS, PlanetEnvironment.BLUE_GAS);
         gasGiant.upperAtmosphere = Gradient(new Color(1, 0.8f, 0.5f), new Color(0.9f, 0.4f, 0.2f));
         gasGiant.lowerAtmosphere = Gradient(new Color(0.5f, 0.6f, 1), new Color(0.8f, 0.5f, 0.3f));
         Material bands = gasGiant.visual.GetComponent<Renderer>().sharedMaterial;

@@ -160,7 +160,8 @@ namespace UnityEngine
             }
         }
 
-        // What a person would see and hear, one line a thing, for objects whose path holds the filter.
+        // What a person would see and hear, one line a thing, for objects whose path holds the filter
+        // (or, for a plural filter, its singular).
         public static string Screen(string filter = null)
         {
             var sb = new StringBuilder();
@@ -185,7 +186,8 @@ namespace UnityEngine
         {
             if (!go.activeInHierarchy) return;
             string path = parentPath == null ? go.name : parentPath + "/" + go.name;
-            if (filter == null || path.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0)
+            if (filter == null || path.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0
+                || (filter.EndsWith("s") && path.IndexOf(filter.Substring(0, filter.Length - 1), StringComparison.OrdinalIgnoreCase) >= 0))
             {
                 int length = sb.Length;
                 foreach (Component c in go.components) Describe(c, path, sb);

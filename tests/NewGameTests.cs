@@ -130,7 +130,7 @@ public class NewGameTests
         PlanetAnomaly ruins = AnomalyManager.GetAnomaly("Ancient Ruins");
         PlanetAnomaly storm = AnomalyManager.GetAnomaly("Storm Signal");
         var terrestrial = (Planet)PersistentFactory.GetPrefab("Terrestrial Planet");
-        var gasGiant = (Planet)PersistentFactory.GetPrefab("Gas Giant");
+        var gasGiant = (Planet)PersistentFactory.GetPrefab("Gas Giant Planet");
 
         Assert.True(ruins.IsValidForPlanet(new PlanetData { level = 9 }, terrestrial));
         Assert.False(ruins.IsValidForPlanet(new PlanetData(), gasGiant));
