@@ -74,13 +74,13 @@ public class Teletype : MonoBehaviour
         }
 
         var caret = string.Empty;
-        if (numChars + 1 < _content.Length)
+        if (numChars < _content.Length)
         {
             caret = "<color=#" + ColorUtility.ToHtmlStringRGBA(caretColor) + ">" + _content.Substring(numChars, 1) + "</color>";
         }
 
         var grayText = string.Empty;
-        if (numChars + 2 < _content.Length)
+        if (numChars + 1 < _content.Length)
         {
             grayText = "<color=#00000001>" + _content.Substring(numChars + 1) + "</color>";
         }
