@@ -25,7 +25,6 @@ public static class Program
     public static void Start(params string[] args)
     {
         Dictionary<string, string> settings = Settings(args);
-        release = null;
         Host.Seed(settings.TryGetValue("seed", out string seed) ? int.Parse(seed) : Environment.TickCount);
         if (settings.ContainsKey("hexgrid")) SmallScenes.HexGrid();
         else if (settings.ContainsKey("tasks")) SmallScenes.Tasks();
@@ -56,66 +55,41 @@ public static class Program
         switch (words[0].ToLowerInvariant())
         {
             case "wait":
-                for (int i = int.Parse(rest); i > 0; i--) Step();
+                for (int i = int.Parse(rest); i > 0; i--) Host.Step();
                 break;
             case "hold":
                 string[] hold = rest.Split(' ');
-                Press(Key(hold[0]), int.Parse(hold[1]));
+                Host.Press(Key(hold[0]), int.Parse(hold[1]));
                 break;
             case "mouse":
                 string[] xy = rest.Split(' ');
                 Host.MouseMove(float.Parse(xy[0]), float.Parse(xy[1]));
-                Step();
+                Host.Step();
                 break;
             case "click" when rest == null:
-                Host.MouseButton(0, true);
-                Step();
-                release = () => Host.MouseButton(0, false);
+                Host.Click();
                 break;
             case "click":
                 if (!Host.Click(rest)) Console.WriteLine("No button " + rest);
-                Step();
+                Host.Step();
                 break;
             case "scroll":
                 int notches = int.Parse(rest);
                 for (int i = 0; i < Math.Abs(notches); i++)
                 {
                     Host.Scroll(Math.Sign(notches));
-                    Step();
+                    Host.Step();
                 }
                 break;
             case "screen":
                 Console.Write(Host.Screen(rest));
                 break;
             default:
-                if (Enum.TryParse(words[0], true, out KeyCode key)) Press(key, 1);
+                if (Enum.TryParse(words[0], true, out KeyCode key)) Host.Press(key);
                 else Console.WriteLine("Unknown command " + command);
                 break;
         }
     }
 
     private static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
-
-    /// <summary>
-    /// A key or the mouse button let go at the frame after the last one held.
-    /// </summary>
-    private static Action release;
-
-    private static void Step()
-    {
-        release?.Invoke();
-        release = null;
-        Host.Step();
-    }
-
-    /// <summary>
-    /// Held for the frames, and let go on the next frame that any command plays, so that a screen
-    /// in between still sees it held.
-    /// </summary>
-    private static void Press(KeyCode key, int frames)
-    {
-        Host.KeyDown(key);
-        for (int i = 0; i < frames; i++) Step();
-        release = () => Host.KeyUp(key);
-    }
 }

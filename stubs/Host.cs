@@ -44,27 +44,41 @@ namespace UnityEngine
 
         public static void Seed(int seed) => Random.InitState(seed);
 
-        public static void Step(float dt = FrameTime) => Scene.Frame(dt);
+        // A key or button pressed by Press or Click is let go at the start of the next frame, so that
+        // what is printed in between still sees it held.
+        private static Action release;
 
-        public static void KeyDown(KeyCode key)
+        public static void Step(float dt = FrameTime)
+        {
+            release?.Invoke();
+            release = null;
+            Scene.Frame(dt);
+        }
+
+        public static void Press(KeyCode key, int frames = 1)
         {
             Input.held.Add(key);
             Input.down.Add(key);
+            for (int i = 0; i < frames; i++) Step();
+            release = () =>
+            {
+                Input.held.Remove(key);
+                Input.up.Add(key);
+            };
         }
 
-        public static void KeyUp(KeyCode key)
+        public static void Click()
         {
-            Input.held.Remove(key);
-            Input.up.Add(key);
+            Input.mouseHeld[0] = Input.mouseDown[0] = true;
+            Step();
+            release = () =>
+            {
+                Input.mouseHeld[0] = false;
+                Input.mouseUp[0] = true;
+            };
         }
 
         public static void MouseMove(float x, float y) => Input.mousePosition = new Vector3(x, y, 0);
-
-        public static void MouseButton(int button, bool down)
-        {
-            Input.mouseHeld[button] = down;
-            (down ? Input.mouseDown : Input.mouseUp)[button] = true;
-        }
 
         public static void Scroll(float y) => Input.mouseScrollDelta = new Vector2(0, y);
 
@@ -99,6 +113,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             mouseOver = mousePressed = null;
+            release = null;
             pointerOver.Clear();
             Selectable.current = null;
         }
