@@ -373,8 +373,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner) => coroutines.RemoveAll(co => co.owner == owner);
-
         private static void Advance(Coroutine co)
         {
             co.waitUntil = Time.time;

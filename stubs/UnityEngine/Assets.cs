@@ -210,7 +210,6 @@ namespace UnityEngine
     {
         public float intensity = 1;
         public Color color = Color.white;
-        public float range = 10;
     }
 
     public class ParticleSystem : Component

@@ -198,21 +198,14 @@ namespace UnityEngine
         private bool _enabled = true;
 
         public bool enabled { get => _enabled; set => _enabled = value; }
-
-        public bool isActiveAndEnabled => _enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Scene.StartCoroutine(this, routine);
-
-        public void StopAllCoroutines() => Scene.StopCoroutines(this);
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
-    }
+    public class ScriptableObject : Object { }
 
     public class YieldInstruction { }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
 
         [IgnoreDataMember] public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
@@ -26,8 +25,6 @@ namespace UnityEngine
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-
-        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
         public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
         {
@@ -54,7 +51,6 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 back => new Vector3(0, 0, -1);
         public static Vector3 right => new Vector3(1, 0, 0);
@@ -233,7 +229,6 @@ namespace UnityEngine
         public static Color clear => new Color(0, 0, 0, 0);
         public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
-        public static Color blue => new Color(0, 0, 1, 1);
         public static Color yellow => new Color(1, 0.92f, 0.016f, 1);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
         public static Color cyan => new Color(0, 1, 1, 1);

@@ -128,13 +128,11 @@ namespace UnityEngine
         {
             foreach (Rigidbody rb in Scene.FindAll(typeof(Rigidbody)))
             {
-                if (rb.isKinematic) continue;
                 RigidbodyConstraints c = rb.constraints;
                 Vector3 v = rb.velocity;
                 if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
                 if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
                 if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
-                v *= Mathf.Clamp01(1 - rb.drag * dt);
                 rb.velocity = v;
                 rb.transform.position += v * dt;
                 Vector3 w = rb.angularVelocity;
@@ -204,9 +202,7 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float mass = 1;
-        public float drag;
         public bool useGravity = true;
-        public bool isKinematic;
         public RigidbodyConstraints constraints;
 
         public Vector3 position { get => transform.position; set => transform.position = value; }

@@ -36,8 +36,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
-        public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => _localRotation = Quaternion.Euler(value); }
-
         public Vector3 lossyScale => parentT == null ? _localScale : Vector3.Scale(parentT.lossyScale, _localScale);
 
         public Vector3 forward => rotation * Vector3.forward;
@@ -49,8 +47,6 @@ namespace UnityEngine
         public Transform parent { get => parentT; set => SetParent(value, true); }
 
         public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -91,8 +87,6 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
-
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }

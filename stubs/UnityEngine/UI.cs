@@ -16,8 +16,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public static class RectTransformUtility
@@ -98,7 +96,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         private Material _material;
 
         public Material material
