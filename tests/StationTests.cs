@@ -27,6 +27,9 @@ public class StationTests
         Assert.Null(ship.GetModuleAt(new HexCoordinates(0, 2)));
         Assert.Equal(energy, ship.Reactor.MaxEnergy);
 
+        Play.Do("mouse 725 572", "click", "RightBracket", "LeftBracket", "LeftBracket");
+        Assert.Equal(300, ship.GetModuleAt(new HexCoordinates(1, 0)).Rotation);
+
         Play.Do("click Leave Station", "wait 60");
         Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
         Assert.Equal(place, ship.Position);
