@@ -34,7 +34,6 @@ namespace UnityEngine
             offsets = new Dictionary<string, Vector2>(source.offsets);
         }
 
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Color GetColor(string n) => colors.TryGetValue(n, out Color c) ? c : Color.clear;
         public void SetColor(string n, Color c) => colors[n] = c;
         public float GetFloat(string n) => floats.TryGetValue(n, out float f) ? f : 0;
