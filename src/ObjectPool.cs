@@ -33,7 +33,6 @@ public class ObjectPool {
     /// An active copy with no parent: a stored one, recommissioned, or a new one when none is left.
     /// </summary>
     public PooledObject GetObject() {
-        available.RemoveAll(p => p == null);
         PooledObject pooled;
         if (available.Count > 0) {
             pooled = available[available.Count - 1];
@@ -52,8 +51,13 @@ public class ObjectPool {
         return pooled;
     }
 
+    /// <summary>
+    /// Takes back only a copy that it has handed out and that is still in use.
+    /// </summary>
     public void ReturnObject(PooledObject pooled) {
-        inUse.Remove(pooled);
+        if (!inUse.Remove(pooled)) {
+            return;
+        }
         int keep = shouldShrink ? initialPoolSize : maxPoolSize;
         if (available.Count >= keep) {
             Object.Destroy(pooled.gameObject);

@@ -22,15 +22,9 @@ public class Shipbuilder : Manager<Shipbuilder> {
     }
 
     /// <summary>
-    /// Puts a module from the pool on the ship at these coordinates; an occupied cell gets nothing
-    /// and returns null. The caller refreshes the ship.
+    /// Puts a module from the pool on the ship at these coordinates. The caller refreshes the ship.
     /// </summary>
     public static ShipModule BuildModule(Ship ship, string prefabName, HexCoordinates coordinates) {
-        if (ship.GetModuleAt(coordinates) != null) {
-            Debug.LogWarning("Already a module at " + coordinates);
-            return null;
-        }
-
         ShipModule module = Factory.GetInstance(prefabName).GetComponent<ShipModule>();
         module.transform.SetParent(ship.transform, false);
         module.transform.localPosition = Instance.shipGrid.GetCellPosition(coordinates);
@@ -40,12 +34,7 @@ public class Shipbuilder : Manager<Shipbuilder> {
     }
 
     public static void ReturnModuleInstance(ShipModule module) {
-        PooledObject pooled = module.GetComponent<PooledObject>();
-        if (pooled != null) {
-            pooled.ReturnToPool();
-        } else {
-            Destroy(module.gameObject);
-        }
+        module.GetComponent<PooledObject>().ReturnToPool();
     }
 
     /// <summary>
@@ -53,9 +42,7 @@ public class Shipbuilder : Manager<Shipbuilder> {
     /// </summary>
     public static ICollection<ShipModule> FindOrphans(Ship ship) {
         var joined = new HashSet<HexCoordinates>();
-        if (ship.GetModuleAt(HexCoordinates.Origin) != null) {
-            Instance.shipGrid.FloodFill(HexCoordinates.Origin, joined, coordinates => ship.GetModuleAt(coordinates) != null);
-        }
+        Instance.shipGrid.FloodFill(HexCoordinates.Origin, joined, coordinates => ship.GetModuleAt(coordinates) != null);
 
         var orphans = new List<ShipModule>();
         foreach (ShipModule module in ship.Modules) {

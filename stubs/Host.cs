@@ -57,14 +57,13 @@ namespace UnityEngine
 
         public static void Press(KeyCode key, int frames = 1)
         {
+            // A new press takes over the pending release, so that each hold lasts its frames.
+            release?.Invoke();
+            release = null;
             Input.held.Add(key);
             Input.down.Add(key);
             for (int i = 0; i < frames; i++) Step();
-            release = () =>
-            {
-                Input.held.Remove(key);
-                Input.up.Add(key);
-            };
+            release = () => Input.held.Remove(key);
         }
 
         public static void Click()

@@ -10,7 +10,9 @@ public class DevKeyTests
         Ship scout = Player.PlayerShip;
         Play.Do("hold C 30");
         Assert.InRange(scout.Rigid.velocity.magnitude, 250, 300);
-        Assert.Contains("Player Speed: 2", Play.Screen("Speed"));
+        string shown = System.Text.RegularExpressions.Regex.Match(Play.Screen("Speed"), @"Player Speed: ([\d.]+)").Groups[1].Value;
+        // The readout is written before the frame's push of 10.
+        Assert.Equal(scout.Rigid.velocity.magnitude, float.Parse(shown), tolerance: 10f);
 
         Play.Do("Escape");
         Vector3 paused = scout.Position;

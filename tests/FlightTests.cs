@@ -8,7 +8,7 @@ public class FlightTests
     {
         Play.Start("seed=7");
         Ship ship = Player.PlayerShip;
-        Play.Do("hold W 120");
+        Play.Do("hold W 30", "hold W 90");
         Assert.Equal(80, ship.Rigid.velocity.magnitude, 1);
         Play.Do("wait 30");
         Assert.InRange(ship.Rigid.velocity.magnitude, 50, 70);

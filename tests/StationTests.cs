@@ -17,15 +17,18 @@ public class StationTests
         Assert.Equal(RigidbodyConstraints.FreezeAll, ship.Rigid.constraints);
         Assert.Contains("\"Command\"", Play.Screen("Area Title"));
 
-        Play.Do("click Shipyard", "wait 60", "click Reactor", "mouse 660 671", "click", "wait 5");
+        // The second click selects the built Reactor; a second Delete of it must not pool it twice.
+        Play.Do("click Shipyard", "wait 60", "click Reactor", "mouse 660 671", "click", "click", "Delete", "Delete",
+            "click", "mouse 594 572", "click", "wait 5");
         Assert.Contains("\"Shipyard\"", Play.Screen("Area Title"));
         Assert.Equal("Reactor", ship.GetModuleAt(new HexCoordinates(0, 2)).moduleName);
-        Assert.Equal(energy + 150, ship.Reactor.MaxEnergy);
+        Assert.Equal("Reactor", ship.GetModuleAt(new HexCoordinates(-1, 0)).moduleName);
+        Assert.Equal(energy + 300, ship.Reactor.MaxEnergy);
 
         Play.Do("mouse 660 605", "click", "Delete", "wait 5");
         Assert.Null(ship.GetModuleAt(new HexCoordinates(0, 1)));
         Assert.Null(ship.GetModuleAt(new HexCoordinates(0, 2)));
-        Assert.Equal(energy, ship.Reactor.MaxEnergy);
+        Assert.Equal(energy + 150, ship.Reactor.MaxEnergy);
 
         Play.Do("mouse 725 572", "click", "RightBracket", "LeftBracket", "LeftBracket");
         Assert.Equal(300, ship.GetModuleAt(new HexCoordinates(1, 0)).Rotation);
@@ -38,13 +41,11 @@ public class StationTests
     }
 
     [Fact]
-    public void OccupiedCellsAreRefusedAndWithoutACoreEveryModuleIsAnOrphan()
+    public void WithoutACoreEveryModuleIsAnOrphan()
     {
         Play.Start("seed=7");
         Play.Do("F10", "wait 60");
         Ship ship = Player.PlayerShip;
-        Assert.Null(Shipbuilder.BuildModule(ship, "Reactor", HexCoordinates.Origin));
-
         ship.RemoveModule(ship.GetModuleAt(HexCoordinates.Origin));
         Assert.Equal(3, Shipbuilder.FindOrphans(ship).Count);
     }

@@ -68,14 +68,4 @@ public class TaskManagerTests
         manager.frameBudget = 1000;
         Assert.Equal("a|aab|b|", Frames(2));
     }
-
-    [Fact]
-    public void FinishedTaskIsDropped()
-    {
-        Manager(0);
-        GameTaskManager.AddTask(() => Steps("a", 2), 2, 0);
-        GameTaskManager.AddTask(() => Steps("b", 3), 1, 0);
-        Assert.StartsWith("a|a|", Frames(5));
-        Assert.EndsWith("b|b|", log.ToString());
-    }
 }

@@ -198,7 +198,7 @@ namespace UnityEngine
         public Color startColor = Color.white;
         public Color endColor = Color.white;
 
-        public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
+        public int positionCount => positions.Length;
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
         public Vector3 GetPosition(int index) => positions[index];
 
@@ -208,7 +208,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity = 1;
-        public Color color = Color.white;
     }
 
     public class ParticleSystem : Component
@@ -217,7 +216,6 @@ namespace UnityEngine
         private bool playing = true;
 
         public bool isPlaying => playing;
-        public void Play() => playing = true;
         public void Stop() => playing = false;
 
         public EmissionModule emission => new EmissionModule(this);
@@ -267,7 +265,6 @@ namespace UnityEngine
             if (oneShot != null) playing.Add(new KeyValuePair<AudioClip, float>(oneShot, Time.unscaledTime + oneShot.length));
         }
 
-        public void Stop() => playing.Clear();
     }
 
     public class AudioListener : Behaviour { }

@@ -356,8 +356,6 @@ namespace UnityEngine
         public float height;
 
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-
-        public bool Contains(Vector2 p) => p.x >= x && p.x <= x + width && p.y >= y && p.y <= y + height;
     }
 
     public struct Ray

@@ -11,13 +11,8 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000;
         public RenderTexture targetTexture;
-        private float _aspect;
 
-        public float aspect
-        {
-            get => _aspect > 0 ? _aspect : targetTexture != null ? targetTexture.width / (float)targetTexture.height : Host.ScreenWidth / (float)Host.ScreenHeight;
-            set => _aspect = value;
-        }
+        public float aspect => targetTexture != null ? targetTexture.width / (float)targetTexture.height : Host.ScreenWidth / (float)Host.ScreenHeight;
 
         public static Camera[] allCameras
         {
@@ -101,9 +96,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public float distance;
-        public Vector3 point;
-
-        public Transform transform => collider.transform;
     }
 
     public static class Physics
@@ -116,7 +108,7 @@ namespace UnityEngine
                 if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 if (c.bounds.IntersectRay(ray, out float d) && d <= maxDistance)
                 {
-                    hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
+                    hits.Add(new RaycastHit { collider = c, distance = d });
                 }
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));

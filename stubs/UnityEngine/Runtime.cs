@@ -48,7 +48,6 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         internal static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
 
         public static Vector3 mousePosition { get; internal set; }
@@ -56,16 +55,13 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool anyKey => held.Count > 0 || Array.IndexOf(mouseHeld, true) >= 0;
-        public static bool GetMouseButton(int button) => mouseHeld[button];
         public static bool GetMouseButtonDown(int button) => mouseDown[button];
         public static bool GetMouseButtonUp(int button) => mouseUp[button];
 
         internal static void EndFrame()
         {
             down.Clear();
-            up.Clear();
             Array.Clear(mouseDown, 0, 3);
             Array.Clear(mouseUp, 0, 3);
             mouseScrollDelta = Vector2.zero;
