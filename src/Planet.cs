@@ -116,6 +116,11 @@ public abstract class Planet : PersistentObject {
     }
 
     private void OnLanded() {
+        // Where the panel can't open (see SurveyPanel.Show), the lander comes back unsurveyed.
+        if (GameManager.Context != GameManager.GameContext.IN_GAME) {
+            lander.Return();
+            return;
+        }
         SurveyPanel panel = Manager<UIManager>.Instance.surveyPanel;
         panel.OnPanelClose = OnPanelClose;
         panel.Anomaly = Anomaly;

@@ -44,6 +44,17 @@ public class SurveyTests
     }
 
     [Fact]
+    public void ALanderThatLandsWhileTheStationIsOpenComesBackUnsurveyed()
+    {
+        Play.Start("loadCurrentSector");
+        AnomalyManager.SetSurveyIndex(AnomalyManager.GetAnomaly("Ancient Ruins"), 0);
+        Play.Do("E", "wait 300", "E", "wait 30", "F10", "wait 300", "click Leave Station", "wait 420");
+        Assert.False(Tamsin.surveyed);
+        Assert.Null(Object.FindObjectOfType<SurveyLander>());
+        Assert.Contains("\"E: Survey\"", Play.Screen("Prompt"));
+    }
+
+    [Fact]
     public void ChoicesOpenByTheirConditionsAndTheLastEncounterEndsTheSurvey()
     {
         Play.Start("loadCurrentSector");
