@@ -128,13 +128,10 @@ public class Intercept
         // Get the radians/second that it can turn
         var radiansPerSecond = turnRate * Mathf.PI * 2f;
 
-        // Get the meters/second that the ship is moving on a circle
-        var circumferenceSpeed = radiansPerSecond * speed;
+        // Convert the speed to a radius: on a circle, speed = radius * radians/second
+        var radius = speed / radiansPerSecond;
 
-        // Convert the speed to a radius
-        var radius = circumferenceSpeed / (Mathf.PI * 2f);
-
-        // The radius works out to turnRate * speed; for example, 0.5 * 20 = 10. Distances are full
+        // For example, a speed of 20 at 0.5 turns a second gives 20 / PI, about 6.4. Distances are full
         // 3D, so these circles are really spheres, and only points strictly inside count.
         bool inTurnRadius = false;
         // Check the left turn circle

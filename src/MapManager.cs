@@ -29,7 +29,7 @@ public class MapManager : Manager<MapManager> {
         }
         else {
             // Make a Player icon if one exists
-            if (po == Player.PlayerShip && Instance.playerShipIcon != null) {
+            if (po == Player.PlayerShip && Instance.playerShipIcon != null && po.mapIconPrefab == null) {
                 mapIcon = UnityEngine.Object.Instantiate<MapIcon>(Instance.playerShipIcon);
             }
 

@@ -39,6 +39,10 @@ public class NexusIcon : MapIcon {
             showLine = nexus.showLine;
         }
 
+        if (lineRenderer == null) {
+            return;
+        }
+
         Color color = lineRenderer.startColor;
         if (showLine) {
             color.a = Mathf.MoveTowards(color.a, 1f, Time.deltaTime);
@@ -62,7 +66,9 @@ public class NexusIcon : MapIcon {
         start.localZ = data.z;
 
         showLine = nebData.showLine;
-        SetLine(start, nebData.destination);
+        if (lineRenderer != null) {
+            SetLine(start, nebData.destination);
+        }
 
         var nexus = (WarpNexus) prefab;
         InitFromPrefab(nexus);

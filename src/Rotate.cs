@@ -102,11 +102,9 @@ public class Rotate : MonoBehaviour
         }
         else if (_rigid != null)
         {
-            var eulers = _rigid.rotation.eulerAngles;
-            eulers.x += axis.x * rotationAngles;
-            eulers.y += axis.y * rotationAngles;
-            eulers.z += axis.z * rotationAngles;
-            _rigid.rotation = Quaternion.Euler(eulers);
+            // Turned by a quaternion in local space, as Transform.Rotate does, since Euler angles
+            // fold back at a pitch of 90 degrees.
+            _rigid.rotation = _rigid.rotation * Quaternion.Euler(axis * rotationAngles);
         }
         else
         {

@@ -50,18 +50,17 @@ public abstract class SectorGenerator : MonoBehaviour
     protected void CalculateStartingVisibilities(SectorData sectorData)
     {
         //Position lookup
-        Dictionary<IVisibilityModifier, Vector3> visibilityModifiers = new Dictionary<IVisibilityModifier, Vector3>();
+        List<KeyValuePair<IVisibilityModifier, Vector3>> visibilityModifiers = new List<KeyValuePair<IVisibilityModifier, Vector3>>();
         foreach (PersistentData data in sectorData.persistents)
         {
-            // Modifiers are keyed by prefab, so two objects that share a prefab keep only the last
-            // one's position.
+            // The prefab gives the modifier and each object its own position.
             PersistentObject prefab = PersistentFactory.GetPrefab(data.prefabName);
 
             if (prefab is IVisibilityModifier)
             {
                 IVisibilityModifier modifier = (IVisibilityModifier)prefab;
                 Vector3 position = new Vector3(data.x, 0, data.z);
-                visibilityModifiers[modifier] = position;
+                visibilityModifiers.Add(new KeyValuePair<IVisibilityModifier, Vector3>(modifier, position));
             }
         }
 

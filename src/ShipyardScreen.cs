@@ -157,6 +157,7 @@ public class ShipyardScreen : StationScreen
             Ship.RemoveModule(SelectedShipModule);
             // Removed from the ship before the instance is returned.
             Shipbuilder.ReturnModuleInstance(SelectedShipModule);
+            SelectedShipModule = null;
             // find orphans
             ICollection<ShipModule> orphans = Shipbuilder.FindOrphans(Ship);
             foreach(ShipModule orphan in orphans)

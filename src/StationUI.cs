@@ -113,11 +113,14 @@ public class StationUI : MonoBehaviour
         {
             CurrentArea = null;
         }
-        // Depends on OpenStation having made the proxy.
-        Player.PlayerShip.Scale = playerShipScale;
-        Player.PlayerShip.transform.position = playerLastPosition.transform.position;
-        Player.PlayerShip.transform.rotation = playerLastPosition.transform.rotation;
-        Player.PlayerShip.Rigid.constraints = playerLastPosition.GetComponent<Rigidbody>().constraints;
+        // Depends on OpenStation having made the proxy, which it does only with a ship.
+        if (Player.PlayerShip != null)
+        {
+            Player.PlayerShip.Scale = playerShipScale;
+            Player.PlayerShip.transform.position = playerLastPosition.transform.position;
+            Player.PlayerShip.transform.rotation = playerLastPosition.transform.rotation;
+            Player.PlayerShip.Rigid.constraints = playerLastPosition.GetComponent<Rigidbody>().constraints;
+        }
 
         GameManager.Context = GameManager.GameContext.IN_GAME;
         Destroy(playerLastPosition);
@@ -157,6 +160,11 @@ public class StationUI : MonoBehaviour
         while (Time.realtimeSinceStartup < start + delay)
         {
             yield return null;
+        }
+        // A later switch has closed this area before it opened.
+        if (area != _currentArea)
+        {
+            yield break;
         }
         areaTitle.text = area.areaName;
         area.Open();

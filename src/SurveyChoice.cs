@@ -31,9 +31,7 @@ public class SurveyChoice
 				case ChoiceCondition.ALWAYS:
 					return true;
 				case ChoiceCondition.COMMODITY:
-					// This uses a strict comparison, so a cargo exactly equal to the quantity does
-					// not unlock the choice.
-					if (Player.PlayerShip.Commodities.GetCurrent(commodityQuantity.commodity) > commodityQuantity.quantity)
+					if (Player.PlayerShip.Commodities.GetCurrent(commodityQuantity.commodity) >= commodityQuantity.quantity)
 					{
 						return true;
 					}

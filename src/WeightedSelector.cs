@@ -104,7 +104,7 @@ public class WeightedSelector<TKey> : IDictionary<TKey, int> {
     }
 
     public bool Remove(KeyValuePair<TKey, int> item) {
-        return Remove(item.Key);
+        return Contains(item) && Remove(item.Key);
     }
 
     public IEnumerator<KeyValuePair<TKey, int>> GetEnumerator() {
@@ -129,6 +129,9 @@ public class WeightedSelector<TKey> : IDictionary<TKey, int> {
             if (key == null) {
                 SetDefaultFrequency(value);
                 return;
+            }
+            if (value < 0) {
+                throw new System.Exception("Negative frequency not allowed.");
             }
             // Setting moves the key to the end of the pick order, which shifts which draws map to
             // it.

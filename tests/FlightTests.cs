@@ -37,9 +37,13 @@ public class FlightTests
     {
         Play.Start("seed=7");
         Ship ship = Player.PlayerShip;
-        ship.gameObject.AddComponent<Rotate>();
+        Rotate rotate = ship.gameObject.AddComponent<Rotate>();
+        (rotate.axis, rotate.period) = (Vector3.right, 1);
+        Vector3 up = ship.transform.up;
         Play.Do("hold W 30");
         Assert.False(ship.Engines.enabled);
         Assert.Equal(0, ship.Rigid.velocity.magnitude);
+        // Half a turn about its own right turns the ship upside down, through a pitch of 90
+        Assert.True(Vector3.Distance(-up, ship.transform.up) < 0.2f);
     }
 }

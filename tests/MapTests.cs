@@ -46,4 +46,17 @@ public class MapTests
         Assert.False(VisibilityManager.CanPlayerSee(tamsin.Visible));
         Assert.True(tamsin.MapIcon.IsVisible);
     }
+
+    [Fact]
+    public void ShipIconsTakeTheirTeamsColourAndANexusIconNeedsNoLine()
+    {
+        Play.Start("loadCurrentSector");
+        Color Tint(string name) => GameWorld.Ships.Single(s => s.name == name).MapIcon.visual.material.GetColor("_TintColor");
+        Assert.Equal((1f, 0f, 0f), (Tint("Raider").r, Tint("Raider").g, Tint("Raider").b));
+        Assert.Equal((0f, 1f, 0f), (Tint("Trader").r, Tint("Trader").g, Tint("Trader").b));
+
+        ((NexusIcon)PersistentFactory.GetPrefab("Warp Nexus").mapIconPrefab).lineRenderer = null;
+        Play.Do("F6", "F7", "M", "wait 30");
+        Assert.DoesNotContain("Exception", Play.Log.ToString());
+    }
 }

@@ -95,6 +95,24 @@ public class NewGameTests
     }
 
     [Fact]
+    public void EveryNebulaInASectorCountsInTheStartingVisibility()
+    {
+        Play.Start("seed=7");
+        var generator = ((OrbitSectorGenerator[])Object.FindObjectsOfType(typeof(OrbitSectorGenerator))).First(g => g.name == "Main Sequence");
+        generator.orbits = Enumerable.Repeat(OrbitType.NEBULA, 8).ToList();
+        SectorData sector = generator.GenerateSector("u", new SectorNodePlacement(), new System.Random(2));
+        var nebulae = sector.persistents.Where(d => d.prefabName == "Nebula").ToList();
+        Assert.True(nebulae.Count > 1);
+        var nebula = (Nebula)PersistentFactory.GetPrefab("Nebula");
+        foreach (PersistentData data in sector.persistents.Where(d => PersistentFactory.GetPrefab(d.prefabName).GetComponent<Visible>() != null))
+        {
+            float expected = PersistentFactory.GetPrefab(data.prefabName).GetComponent<Visible>().baseVisibility
+                + nebulae.Sum(n => nebula.GetModifierAt(Vector3.Distance(new Vector3(data.x, 0, data.z), new Vector3(n.x, 0, n.z))));
+            Assert.Equal(expected, data.lastVisibility);
+        }
+    }
+
+    [Fact]
     public void FiniteEntriesRunOut()
     {
         Play.Begin(1);

@@ -232,7 +232,7 @@ public class PlanetLookAndHelperTests
         Assert.Equal(new[] { 5f, 0f, 0f }, new[] { Vector3.left, Vector3.right, 3 * Vector3.right }.Select(v => Mathf.Round(Intercept.FirstOrderInterceptTime(1, 10 * Vector3.right, v))));
         Play.Begin(1);
         Transform mover = new GameObject("Mover").transform;
-        Assert.Equal(new[] { true, true, false }, new[] { new Vector3(12, 0, 5), new Vector3(-3, 0, 1), new Vector3(0, 0, 10) }.Select(p => Intercept.InTurningRadius(mover, p, 20, 0.5f)));
+        Assert.Equal(new[] { false, true, false }, new[] { new Vector3(12, 0, 5), new Vector3(-3, 0, 1), new Vector3(0, 0, 10) }.Select(p => Intercept.InTurningRadius(mover, p, 20, 0.5f)));
         Assert.Equal(new[] { 90f, -90f, 180f }, new[] { Vector3.right, Vector3.left, Vector3.back }.Select(d => Mathf.Round(Intercept.DeltaDegrees(mover, d))));
     }
 

@@ -41,6 +41,25 @@ public class StationTests
     }
 
     [Fact]
+    public void ADeletedModuleStaysUnselectedWhileTheShipIsLoaded()
+    {
+        Play.Start("seed=7");
+        Play.Do("F6", "F10", "wait 60", "click Shipyard", "wait 60", "mouse 660 605", "click", "Delete", "F7", "wait 5",
+            "Delete", "wait 5");
+        Assert.DoesNotContain("Exception", Play.Log.ToString());
+    }
+
+    [Fact]
+    public void WithoutAShipTheStationStillCloses()
+    {
+        Play.Start("seed=7");
+        Player.PlayerShip = null;
+        Play.Do("F10", "wait 60", "click Leave Station", "wait 60");
+        Assert.Equal(GameManager.GameContext.IN_GAME, GameManager.Context);
+        Assert.DoesNotContain("Exception", Play.Log.ToString());
+    }
+
+    [Fact]
     public void WithoutACoreEveryModuleIsAnOrphan()
     {
         Play.Start("seed=7");

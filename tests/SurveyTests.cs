@@ -63,9 +63,9 @@ public class SurveyTests
         Assert.True(choices[0].IsAvailable);
         Assert.False(choices[2].IsAvailable);
         choices[1].commodityQuantity.quantity = Player.PlayerShip.Commodities.Crew;
-        Assert.False(choices[1].IsAvailable);
-        choices[1].commodityQuantity.quantity -= 1;
         Assert.True(choices[1].IsAvailable);
+        choices[1].commodityQuantity.quantity += 1;
+        Assert.False(choices[1].IsAvailable);
         var chance = new SurveyChoice { condition = SurveyChoice.ChoiceCondition.RANDOM, randomProbability = 0 };
         Assert.False(chance.IsAvailable);
 
