@@ -7,8 +7,8 @@ using Newtonsoft.Json;
 public class DevUtil : MonoBehaviour, IStatModifier {
 
     public int sampleSize = 10;
-    float[] fps1Samples;
-    float[] fps2Samples;
+    float[] frameSamples;
+    float[] taskSamples;
     int fpsIndex;
     public Text fpsDisplay;
     public Text playerSpeed;
@@ -22,8 +22,8 @@ public class DevUtil : MonoBehaviour, IStatModifier {
     public PlanetAnomaly anomaly;
 
     void Start() {
-        fps1Samples = new float[sampleSize];
-        fps2Samples = new float[sampleSize];
+        frameSamples = new float[sampleSize];
+        taskSamples = new float[sampleSize];
     }
 
     void Update() {
@@ -142,31 +142,31 @@ public class DevUtil : MonoBehaviour, IStatModifier {
 
     void FpsSample() {
         // Cycle average of delta times, find average over time
-        if (fpsIndex >= fps1Samples.Length) {
+        if (fpsIndex >= frameSamples.Length) {
             fpsIndex = 0;
         }
 
-        fps1Samples[fpsIndex] = Time.unscaledDeltaTime;
+        frameSamples[fpsIndex] = Time.unscaledDeltaTime;
         // The second figure comes from the task manager's last frame time rather than Unity's
         // delta.
-        fps2Samples[fpsIndex] = Manager<GameTaskManager>.Instance.lastFrameTime;
+        taskSamples[fpsIndex] = Manager<GameTaskManager>.Instance.lastFrameTime;
 
-        float total1 = 0;
-        float total2 = 0;
-        for (int i = 0; i < fps1Samples.Length; i++) {
-            total1 += fps1Samples[i];
-            total2 += fps2Samples[i];
+        float frameTotal = 0;
+        float taskTotal = 0;
+        for (int i = 0; i < frameSamples.Length; i++) {
+            frameTotal += frameSamples[i];
+            taskTotal += taskSamples[i];
         }
 
         // Samples divided by summed frame times gives average FPS: 10 frames over 0.2 s is 50. A
         // total of zero gives infinity before the int cast.
-        int fpsx = (int)(fps1Samples.Length / total1);
-        int fpsg = (int)(fps2Samples.Length / total2);
+        int frameFps = (int)(frameSamples.Length / frameTotal);
+        int taskFps = (int)(taskSamples.Length / taskTotal);
 
         fpsIndex++;
 
         if (fpsDisplay != null) {
-            fpsDisplay.text = "FPS: " + fpsx + " / " + fpsg;
+            fpsDisplay.text = "FPS: " + frameFps + " / " + taskFps;
         }
     }
 

@@ -47,8 +47,8 @@ public class GasGiantPlanet : Planet
 		localPlanetMaterial.SetTextureOffset("_HighTexture", randomTextureOffset2);
 
 		// Set a random tint for the upper atmosphere
-		Color upperAtmoshpereColor = upperAtmosphere.Evaluate((float) random.NextDouble());
-		localPlanetMaterial.SetColor("_HighTint", upperAtmoshpereColor);
+		Color upperAtmosphereColor = upperAtmosphere.Evaluate((float) random.NextDouble());
+		localPlanetMaterial.SetColor("_HighTint", upperAtmosphereColor);
 
 		// Set a random tint for the lower atmosphere
 		Color lowerAtmosphereColor = lowerAtmosphere.Evaluate((float) random.NextDouble());

@@ -32,7 +32,7 @@ public abstract class MapIcon : MonoBehaviour {
 
     private float slowTimer = 0;
 
-    private float mapElevation = -1;
+    private float lastMapScale = -1;
 
     public virtual PersistentObject Persistent { get; set; }
 
@@ -120,13 +120,13 @@ public abstract class MapIcon : MonoBehaviour {
             }
         }
 
-        // mapElevation starts at -1, so the first frame always applies the scale; after that it
+        // lastMapScale starts at -1, so the first frame always applies the scale; after that it
         // rescales only when the map scale changes.
-        if (MapManager.MapScale != mapElevation) {
+        if (MapManager.MapScale != lastMapScale) {
             float scale = 1 + MapManager.MapScale * mapScaling;
             transform.localScale = new Vector3(scale, scale, scale);
 
-            mapElevation = MapManager.MapScale;
+            lastMapScale = MapManager.MapScale;
         }
     }
 

@@ -59,15 +59,15 @@ public class NexusIcon : MapIcon {
     public override void LoadFromData(SuperCoordinates sectorCoord, PersistentData data, PersistentObject prefab) {
         base.LoadFromData(sectorCoord, data, prefab);
 
-        var nebData = (WarpNexusData) data;
+        var nexusData = (WarpNexusData) data;
 
         var start = new SuperCoordinates(sectorCoord);
         start.localX = data.x;
         start.localZ = data.z;
 
-        showLine = nebData.showLine;
+        showLine = nexusData.showLine;
         if (lineRenderer != null) {
-            SetLine(start, nebData.destination);
+            SetLine(start, nexusData.destination);
         }
 
         var nexus = (WarpNexus) prefab;

@@ -24,12 +24,12 @@ public class OrbitSectorGenerator : SectorGenerator
         AddNexusConnections(sectorData, placement);
 
         //Position of all warp nexus
-        List<Vector3> nexusPosistions = new List<Vector3>();
+        List<Vector3> nexusPositions = new List<Vector3>();
         foreach (PersistentData persistent in sectorData.persistents)
         {
             if (persistent is WarpNexusData)
             {
-                nexusPosistions.Add(new Vector3(persistent.x, 0, persistent.z));
+                nexusPositions.Add(new Vector3(persistent.x, 0, persistent.z));
             }
         }
 
@@ -88,7 +88,7 @@ public class OrbitSectorGenerator : SectorGenerator
                 radius += orbitPadding;
                 // A ring within 100 units of a nexus's distance is left empty, but the radius
                 // still grows by the padding so that later rings move outward.
-                if (IsNexusAtCoreDistance(nexusPosistions, corePosition, radius))
+                if (IsNexusAtCoreDistance(nexusPositions, corePosition, radius))
                 {
                     continue;
                 }
@@ -123,9 +123,9 @@ public class OrbitSectorGenerator : SectorGenerator
     /// <summary>
     /// Checks whether any nexus lies close to the given orbit distance from the core
     /// </summary>
-    private bool IsNexusAtCoreDistance(List<Vector3> nexusPosistions, Vector3 corePos, float orbitDistance)
+    private bool IsNexusAtCoreDistance(List<Vector3> nexusPositions, Vector3 corePos, float orbitDistance)
     {
-        foreach (Vector3 nexusPos in nexusPosistions)
+        foreach (Vector3 nexusPos in nexusPositions)
         {
             if (Mathf.Abs(orbitDistance - Vector3.Distance(nexusPos, corePos)) < 100)
             {

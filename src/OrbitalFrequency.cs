@@ -2,11 +2,11 @@ using System;
 
 [Serializable]
 public struct OrbitalFrequency {
+    public ProceduralOrbital orbital;
+
     /// <summary>
     /// Weight of this orbital when chosen by frequency.
     /// </summary>
-    public ProceduralOrbital orbital;
-
     public int frequency;
 
     public bool finite;

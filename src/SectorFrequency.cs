@@ -2,11 +2,11 @@ using System;
 
 [Serializable]
 public struct SectorFrequency {
+    public SectorGenerator sector;
+
     /// <summary>
     /// Weight of this sector generator when chosen by frequency.
     /// </summary>
-    public SectorGenerator sector;
-
     public int frequency;
 
     public bool finite;

@@ -91,7 +91,7 @@ public abstract class SectorGenerator : MonoBehaviour
     {
         // The arrival point in the destination sector is that sector's nexus position facing back
         // towards the start.
-        Vector3 NEXUS_OFFSET = GetNexusLocalPosition(destination.coordinates, start.coordinates);
+        Vector3 arrivalPosLocal = GetNexusLocalPosition(destination.coordinates, start.coordinates);
         Vector3 nexusPosLocal = GetNexusLocalPosition(start.coordinates, destination.coordinates);
 
         WarpNexus nexusPrefab = PersistentFactory.GetPrefab("Warp Nexus") as WarpNexus;
@@ -101,8 +101,8 @@ public abstract class SectorGenerator : MonoBehaviour
         SuperCoordinates destSpace = new SuperCoordinates();
         destSpace.uX = destination.coordinates.x;
         destSpace.uZ = destination.coordinates.y;
-        destSpace.localX = NEXUS_OFFSET.x;
-        destSpace.localZ = NEXUS_OFFSET.z;
+        destSpace.localX = arrivalPosLocal.x;
+        destSpace.localZ = arrivalPosLocal.z;
         nexusData.x = nexusPosLocal.x;
         nexusData.z= nexusPosLocal.z;
         nexusData.destination = destSpace;

@@ -36,8 +36,8 @@ public class SurveyLander : MonoBehaviour {
                 break;
             case LanderState.LANDING_IN:
                 Vector3 site = LandingSite;
-                Vector3 dir1 = site - transform.position;
-                newDir = Vector3.RotateTowards(transform.forward, dir1, Time.deltaTime * turnRate * Mathf.Deg2Rad, 0);
+                Vector3 siteDir = site - transform.position;
+                newDir = Vector3.RotateTowards(transform.forward, siteDir, Time.deltaTime * turnRate * Mathf.Deg2Rad, 0);
                 transform.rotation = Quaternion.LookRotation(newDir);
                 transform.position += transform.forward * speed * Time.deltaTime;
 
