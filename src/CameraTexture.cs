@@ -21,12 +21,10 @@ public class CameraTexture : MonoBehaviour,
     {
         get
         {
-            RaycastHit[] hits;
             var m = MousePosition;
             var r = sourceCamera.ViewportPointToRay(m);
             // All hits along the ray are returned, and their order is not guaranteed.
-            hits = Physics.RaycastAll(r, Mathf.Infinity, layerMask);
-            return hits;
+            return Physics.RaycastAll(r, Mathf.Infinity, layerMask);
         }
     }
 

@@ -112,7 +112,7 @@ public class HexGrid<T> : MonoBehaviour where T : MonoBehaviour, IHexCell {
             return null;
         }
 
-        T tile = Instantiate(cellPrefab) as T;
+        T tile = Instantiate(cellPrefab);
         // Coordinates must be set before the first frame, because cells read them in Start.
         tile.transform.parent = transform;
         tile.Coordinates = coord;

@@ -35,9 +35,8 @@ public abstract class UniverseGenerator : MonoBehaviour
         int n = list.Count;
         while (n > 1)
         {
-            // Next(0, n) is already below n, so the modulo changes nothing. This is a Fisher-Yates
-            // shuffle over the shrinking unshuffled prefix.
-            int k = (random.Next(0, n)) % n;
+            // A Fisher-Yates shuffle over the shrinking unshuffled prefix.
+            int k = random.Next(0, n);
             n--;
             T value = list[k];
             list[k] = list[n];

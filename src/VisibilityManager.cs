@@ -82,7 +82,6 @@ public class VisibilityManager : Manager<VisibilityManager> {
     /// target sits inside the range.
     /// </summary>
     public static bool CanPlayerSee(Visible visible) {
-        float distance = GetApparentVisibility(Player.PlayerShip, visible);
         if (GetApparentVisibility(Player.PlayerShip, visible) > 1) {
             return true;
         }
